@@ -145,6 +145,8 @@ namespace ALBELOR.Units.Tests
             var weight = new Weight(1, WeightUnit.Kilogram);
             Assert.Equal(1, weight.CompareTo(null));
             Assert.Throws<ArgumentException>(() => weight.CompareTo(new Height(1, HeightUnit.Meter)));
+            Assert.Equal(1, new Height(1, HeightUnit.Meter).CompareTo(null));
+            Assert.Throws<ArgumentException>(() => new Altitude(1, AltitudeUnit.Meter).CompareTo(weight));
             Assert.False(weight.Equals(new Altitude(1, AltitudeUnit.Meter)));
         }
     }
