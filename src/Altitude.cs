@@ -86,20 +86,20 @@ namespace ALBELOR.Units
         private static decimal GetConversionFactor(AltitudeUnit from, AltitudeUnit to) => ConversionHelper<AltitudeUnit>.GetConversionFactor(from, to, KnownConversions);
 
         /// <summary>
-        /// Equality tolerates a difference under 0.1 in the left operand's unit, so it is neither
-        /// exact nor transitive, and which side is left changes the tolerance in real terms.
+        /// Equality tolerates a difference under 0.1 in each operand's unit, so it is neither exact
+        /// nor transitive, and between meters and feet the finer foot sets the tolerance.
         /// </summary>
-        public static bool operator ==(Altitude left, Altitude right) => Math.Abs(left.Value - right.ConvertUnit(left.Unit).Value) < 0.1M;
+        public static bool operator ==(Altitude left, Altitude right) => Math.Abs(left.Value - right.ConvertUnit(left.Unit).Value) < 0.1M && Math.Abs(right.Value - left.ConvertUnit(right.Unit).Value) < 0.1M;
         public static bool operator !=(Altitude left, Altitude right) => !(left == right);
         public static bool operator <(Altitude left, Altitude right) => left.Value < right.ConvertUnit(left.Unit).Value;
         public static bool operator <=(Altitude left, Altitude right) => left == right || left < right;
         public static bool operator >(Altitude left, Altitude right) => left.Value > right.ConvertUnit(left.Unit).Value;
         public static bool operator >=(Altitude left, Altitude right) => left == right || left > right;
         /// <summary>
-        /// The hash uses the raw value and unit, so two altitudes that compare equal across units
-        /// or within the tolerance can hash differently.
+        /// Values within the tolerance compare equal, across units too, and chains of such values
+        /// link any two, so only a constant hash agrees with ==; hashed collections use Equals.
         /// </summary>
-        public override int GetHashCode() => Value.GetHashCode() ^ (Unit.GetHashCode() * 37);
+        public override int GetHashCode() => 0;
 
         public int CompareTo(object? obj)
         {

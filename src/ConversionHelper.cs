@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -11,11 +12,10 @@ namespace ALBELOR.Units
     internal static class ConversionHelper<T> where T : struct
     {
         /// <summary>
-        /// One cache exists per T and is shared by every caller; it is a plain Dictionary with no
-        /// locking.
+        /// One cache exists per T and is shared by every caller, so it is a ConcurrentDictionary.
         /// </summary>
-        private static readonly Dictionary<(T From, T To), decimal> s_conversionCache
-            = new Dictionary<(T From, T To), decimal>();
+        private static readonly ConcurrentDictionary<(T From, T To), decimal> s_conversionCache
+            = new ConcurrentDictionary<(T From, T To), decimal>();
 
         public static decimal GetConversionFactor(T from, T to, Conversion[] knownConversions)
         {
@@ -34,8 +34,9 @@ namespace ALBELOR.Units
                 if (node.Conversion.To.Equals(to))
                 {
                     factor = node.Conversion.Factor;
-                    // Only the requested from/to pair is cached, not its reverse.
-                    s_conversionCache.Add((from, to), factor);
+                    // Only the requested from/to pair is cached, not its reverse; a thread that found
+                    // the same pair at once has stored the same factor.
+                    s_conversionCache.TryAdd((from, to), factor);
                     return factor;
                 }
                 foreach (var nodeChild in node.Children)

@@ -83,19 +83,20 @@ namespace ALBELOR.Units
         private static decimal GetConversionFactor(HeightUnit from, HeightUnit to) => ConversionHelper<HeightUnit>.GetConversionFactor(from, to, KnownConversions);
 
         /// <summary>
-        /// A difference under 0.001 in the left operand's unit counts as equal, so the tolerance
-        /// differs between meters and inches.
+        /// A difference under 0.001 in each operand's unit counts as equal, so between meters and
+        /// inches the tolerance is 0.001 inch, whichever is on the left.
         /// </summary>
-        public static bool operator ==(Height left, Height right) => Math.Abs(left.Value - right.ConvertUnit(left.Unit).Value) < 0.001M;
+        public static bool operator ==(Height left, Height right) => Math.Abs(left.Value - right.ConvertUnit(left.Unit).Value) < 0.001M && Math.Abs(right.Value - left.ConvertUnit(right.Unit).Value) < 0.001M;
         public static bool operator !=(Height left, Height right) => !(left == right);
         public static bool operator <(Height left, Height right) => left.Value < right.ConvertUnit(left.Unit).Value;
         public static bool operator <=(Height left, Height right) => left == right || left < right;
         public static bool operator >(Height left, Height right) => left.Value > right.ConvertUnit(left.Unit).Value;
         public static bool operator >=(Height left, Height right) => left == right || left > right;
         /// <summary>
-        /// Values equal under the tolerance or across units can give different hashes.
+        /// Values within the tolerance compare equal, across units too, and chains of such values
+        /// link any two, so only a constant hash agrees with ==; hashed collections use Equals.
         /// </summary>
-        public override int GetHashCode() => Value.GetHashCode() ^ (Unit.GetHashCode() * 37);
+        public override int GetHashCode() => 0;
 
         public int CompareTo(object? obj)
         {

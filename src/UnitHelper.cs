@@ -25,6 +25,13 @@ namespace ALBELOR.Units
             decimal major = Math.Truncate(value);
             // 10.5 stone becomes major 10 and minor 0.5 * 14 = 7.
             decimal minor = (value - Math.Truncate(value)) * minorsInMajor;
+            // A minor part that the format rounds up to a whole major one (13.999 lb to "14.00")
+            // carries into the major part instead.
+            if (Math.Abs(minor).ToString(format) == minorsInMajor.ToString(format))
+            {
+                major += Math.Sign(value);
+                minor = 0;
+            }
             return string.Format("{0} {1}", major, minor.ToString(format));
         }
     }

@@ -86,19 +86,20 @@ namespace ALBELOR.Units
         private static decimal GetConversionFactor(WeightUnit from, WeightUnit to) => ConversionHelper<WeightUnit>.GetConversionFactor(from, to, KnownConversions);
 
         /// <summary>
-        /// A difference under 0.001 in the left operand's unit counts as equal, so the real
-        /// tolerance depends on which unit is on the left.
+        /// A difference under 0.001 in each operand's unit counts as equal, so the finer unit sets
+        /// the tolerance and the order of the operands does not matter.
         /// </summary>
-        public static bool operator ==(Weight left, Weight right) => Math.Abs(left.Value - right.ConvertUnit(left.Unit).Value) < 0.001M;
+        public static bool operator ==(Weight left, Weight right) => Math.Abs(left.Value - right.ConvertUnit(left.Unit).Value) < 0.001M && Math.Abs(right.Value - left.ConvertUnit(right.Unit).Value) < 0.001M;
         public static bool operator !=(Weight left, Weight right) => !(left == right);
         public static bool operator <(Weight left, Weight right) => left.Value < right.ConvertUnit(left.Unit).Value;
         public static bool operator <=(Weight left, Weight right) => left == right || left < right;
         public static bool operator >(Weight left, Weight right) => left.Value > right.ConvertUnit(left.Unit).Value;
         public static bool operator >=(Weight left, Weight right) => left == right || left > right;
         /// <summary>
-        /// Equal-comparing weights in different units can hash differently.
+        /// Values within the tolerance compare equal, across units too, and chains of such values
+        /// link any two, so only a constant hash agrees with ==; hashed collections use Equals.
         /// </summary>
-        public override int GetHashCode() => Value.GetHashCode() ^ (Unit.GetHashCode() * 37);
+        public override int GetHashCode() => 0;
 
         public int CompareTo(object? obj)
         {

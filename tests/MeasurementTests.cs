@@ -51,6 +51,7 @@ namespace ALBELOR.Units.Tests
         {
             Assert.Equal("10 7.00", new Weight(10.5M, WeightUnit.StonePound).ToString());
             Assert.Equal("10 7", new Weight(147, WeightUnit.Pound).ToString(WeightUnit.StonePound, "N0"));
+            Assert.Equal("10 0.00", new Weight(140, WeightUnit.Pound).ToString(WeightUnit.StonePound));
             Assert.Equal("5 6.93", new Height(1.7M, HeightUnit.Meter).ToString(HeightUnit.FootInch));
             Assert.Equal("66.93", new Height(1.7M, HeightUnit.Meter).ToString(HeightUnit.Inch));
             Assert.Equal("1,235", new Altitude(1234.6M, AltitudeUnit.Meter).ToString());
@@ -96,12 +97,14 @@ namespace ALBELOR.Units.Tests
             var feet = new Height(5, HeightUnit.FootInch);
             Assert.True(meter == inches && meter.Equals((object)inches) && meter < feet && feet > inches && meter != feet);
             Assert.Equal(-1, meter.CompareTo(feet));
+            Assert.Single(new HashSet<Height> { meter, inches });
 
             var meters = new Altitude(100, AltitudeUnit.Meter);
             var foot = new Altitude(328.084M, AltitudeUnit.Foot);
             var lower = new Altitude(50, AltitudeUnit.Meter);
             Assert.True(meters == foot && meters.Equals((object)foot) && lower < foot && foot > lower && meters != lower);
             Assert.Equal(1, meters.CompareTo((object)lower));
+            Assert.Single(new HashSet<Altitude> { meters, foot });
             var altitudes = new List<IMeasurement> { foot, lower };
             altitudes.Sort();
             Assert.Equal(50, altitudes[0].Value);
