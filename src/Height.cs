@@ -47,17 +47,17 @@ namespace ALBELOR.Units
         public override string ToString() => ToString(Unit);
         public string ToString(string unit, string format) => ToString(Enum.Parse<HeightUnit>(unit), format);
         public string ToString(HeightUnit unit, string? format = null) => ToString(this, unit, format ?? "N2");
-        private static string ToString(Height Height, HeightUnit renderUnit, string format)
+        private static string ToString(Height height, HeightUnit renderUnit, string format)
         {
             // The value is converted first, so FootInch output always splits feet and inches of
             // the converted value.
-            Height = Height.ConvertUnit(renderUnit);
+            height = height.ConvertUnit(renderUnit);
 
-            return Height.Unit switch
+            return height.Unit switch
             {
-                HeightUnit.Meter => Height.Value.ToString(format),
-                HeightUnit.FootInch => UnitHelper.DoubleValueToString(Height.Value, InchesInFoot, format),
-                HeightUnit.Inch => Height.Value.ToString(format),
+                HeightUnit.Meter => height.Value.ToString(format),
+                HeightUnit.FootInch => UnitHelper.DoubleValueToString(height.Value, InchesInFoot, format),
+                HeightUnit.Inch => height.Value.ToString(format),
                 _ => throw new NotImplementedException(),
             };
         }
@@ -66,11 +66,11 @@ namespace ALBELOR.Units
         /// Add two heights, converting all of them to the unit of the first height.
         /// </summary>
         /// <returns>Sum of Height 1 and 2</returns>
-        public static Height operator +(Height Height1, Height Height2)
+        public static Height operator +(Height height1, Height height2)
         {
             // The result takes the left operand's unit, so 1 m + 12 in is about 1.3048 m.
-            Height2 = Height2.ConvertUnit(Height1.Unit);
-            return new(Height1.Value + Height2.Value, Height1.Unit);
+            height2 = height2.ConvertUnit(height1.Unit);
+            return new(height1.Value + height2.Value, height1.Unit);
         }
 
         public Height ConvertUnit(HeightUnit newUnit)
