@@ -107,8 +107,7 @@ namespace ALBELOR.Units
                 return 1;
             if (obj is not Altitude)
                 throw new ArgumentException($"the object has to be a {nameof(Altitude)} to compare");
-            var weight = (Altitude)obj;
-            return CompareTo(weight);
+            return CompareTo((Altitude)obj);
         }
         public int CompareTo(Altitude other)
         {

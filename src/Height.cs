@@ -104,8 +104,7 @@ namespace ALBELOR.Units
                 return 1;
             if (obj is not Height)
                 throw new ArgumentException($"the object has to be a {nameof(Height)} to compare");
-            var weight = (Height)obj;
-            return CompareTo(weight);
+            return CompareTo((Height)obj);
         }
         public int CompareTo(Height other)
         {

@@ -107,8 +107,7 @@ namespace ALBELOR.Units
                 return 1;
             if (obj is not Weight)
                 throw new ArgumentException($"the object has to be a {nameof(Weight)} to compare");
-            var weight = (Weight)obj;
-            return CompareTo(weight);
+            return CompareTo((Weight)obj);
         }
         public int CompareTo(Weight other)
         {
